@@ -33,7 +33,7 @@ public class AudioToggle : MonoBehaviour {
     public void ToggleAudio()
     {
         // The click plays before the flip, so it is heard even when this press turns sound off.
-        SoundManager.PlaySoundStatic(SoundManager.SoundId.Button);
+        SoundManager.PlaySoundStatic((int)SoundManager.Sounds.UIButton);
         int audioIndex = GetAudioSetting();
         // Any stored value other than 1 counts as off, so toggling from it gives 1 (on); only an
         // exact 1 goes to 0.

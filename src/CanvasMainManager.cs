@@ -112,7 +112,7 @@ public class CanvasMainManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stars progress is always hidden, whatever p_progress is set to.
+	/// Shows or hides each menu part as its flag says, after p_timeOut seconds.
 	/// </summary>
 	IEnumerator SetObjects( bool p_main, bool p_selectionBase, bool p_areas, bool p_levels, bool p_picSelect, bool p_progress, bool p_backgroundMenu, float p_timeOut )
 	{
@@ -123,6 +123,7 @@ public class CanvasMainManager : MonoBehaviour
 		objectSelectionBase.SetActive( p_selectionBase );
 		objectAreas.SetActive( p_areas );
 		objectLevels.SetActive( p_levels );
-		objectStarsProgress.SetActive( false );
+		objectPictureSelection.SetActive( p_picSelect );
+		objectStarsProgress.SetActive( p_progress );
 	}
 }

@@ -219,7 +219,7 @@ public class Level : MonoBehaviour
 
             if (stars >= (i + 1))
             {
-                starImages[i].sprite = gold;
+                starImages[i].sprite = displaySprite;
             }
         }
     }

@@ -19,6 +19,15 @@ public class LevelCreation : MonoBehaviour
     }
 
     /// <summary>
+    /// Named palette slots: 14 is the lasers' colour, 13 the brighter pixel colour.
+    /// </summary>
+    public enum Colors
+    {
+        bright_orange = 13,
+        dark_red = 14
+    }
+
+    /// <summary>
     /// Palette of the most recently colored level, set at the end of SetColors.
     /// </summary>
     protected static Color[] _colorsLevel;

@@ -62,6 +62,7 @@ public class LevelManager : MonoBehaviour
     void Start()
     {
         HandleButtons();
+        CheckForTutorialPass();
     }
 
     // Update is called once per frame

@@ -88,7 +88,7 @@ public class Messagebox : MonoBehaviour {
         listMessageboxes.Clear();
     }
 
-    public void ShowMessagebox(string p_title, string p_base, MessageboxButtons p_msgBtns, MessageboxCallback p_acceptCallback, MessageboxCallback p_declineCallback) {
+    public void ShowMessagebox(string p_title, string p_base, MessageboxButtons p_msgBtns, MessageboxCallback p_acceptCallback = null, MessageboxCallback p_declineCallback = null) {
         _HideNow = true;
         textTitle.SetText(p_title.ToUpper(), true);
         textBase.SetText(p_base.ToUpper(), true);

@@ -530,6 +530,7 @@ public class PlayerMovement : MonoBehaviour {
         }
 
         GetComponent<Player>().DoDeath();
+        SaveGame.saveGame.AddDeaths(1);
         LivesUI livesBoard = LivesUI.FindLivesUI();
         if (livesBoard) {
             // A true result from AlterLives is taken as out of lives: the player is parked far

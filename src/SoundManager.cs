@@ -8,6 +8,8 @@ public class SoundManager : MonoBehaviour
 {
     #region Variables
 
+    public enum Sounds { UIButton = 0, GameOver = 5 }
+
     [SerializeField]
     protected GameObject audioPrefab;
 

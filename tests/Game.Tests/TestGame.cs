@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the example the way a user does, in a fresh run: the game's static state as at a new
+/// start, a copy of src/Resources as the data path and an empty save folder.
+/// </summary>
+public static class TestGame
+{
+    public static string DataPath { get; private set; }
+    public static string SavePath { get; private set; }
+
+    public static void Start(bool editor = false, string picture = null, string save = null)
+    {
+        ResetStatics();
+        string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        DataPath = Path.Combine(root, "Assets");
+        SavePath = save ?? Path.Combine(root, "save");
+        CopyTree(Path.Combine(RepoRoot(), "src", "Resources"), Path.Combine(DataPath, "Resources"));
+        Host.Reset();
+        Host.Configure(editor, DataPath, SavePath);
+        com.example.accessgallery.MainActivity.PicturePath = picture;
+        Host.RegisterScene(0, "_main", MenuScene.Build);
+        Host.RegisterScene(1, "_game", GameScene.Build);
+        Host.Start(0);
+        Host.Frame();
+    }
+
+    // Runs the example's commands, one a line; returns what the console printed meanwhile.
+    public static string Do(params string[] commands)
+    {
+        TextWriter old = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            foreach (string command in commands) Program.Command(command);
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return output.ToString();
+    }
+
+    public static string Screen()
+    {
+        return Program.Show();
+    }
+
+    public static string RepoRoot()
+    {
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
+        return dir.FullName;
+    }
+
+    static void CopyTree(string from, string to)
+    {
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+    }
+
+    // A new process starts with the game's statics fresh; the tests share one process.
+    static void ResetStatics()
+    {
+        foreach (Type type in typeof(SaveGame).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition) continue;
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            }
+            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+        }
+    }
+}
