@@ -68,12 +68,13 @@ public class ScreenshotManager : MonoBehaviour
     IEnumerator TakeScreenshot()
     {
         // capture the screenshot at a higher resolution to have a HQ image
-        Application.CaptureScreenshot(PathScreenshot, screenshotResolutionMultiplier);
+        string path = PathScreenshot;
+        Application.CaptureScreenshot(path, screenshotResolutionMultiplier);
         // This waits before logging because the capture is written after this call returns.
         yield return new WaitForSeconds(1.0f);
 
         // log to console the save details
-        string debugText = "Created a new screenshot at " + PathScreenshot;
+        string debugText = "Created a new screenshot at " + path;
         if (Application.isEditor)
             Debug.Log(debugText);
     }

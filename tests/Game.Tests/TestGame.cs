@@ -71,17 +71,20 @@ public static class TestGame
         }
     }
 
-    // A new process starts with the game's statics fresh; the tests share one process.
+    // A new process starts with the game's statics fresh; the tests share one process, so the
+    // values the statics first had are kept and put back.
+    static System.Collections.Generic.List<System.Tuple<FieldInfo, object>> initialStatics;
+
     static void ResetStatics()
     {
-        foreach (Type type in typeof(SaveGame).Assembly.GetTypes())
+        if (initialStatics == null)
         {
-            if (type.IsGenericTypeDefinition) continue;
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            }
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+            initialStatics = typeof(SaveGame).Assembly.GetTypes()
+                .Where(type => !type.IsGenericTypeDefinition)
+                .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                .Select(f => System.Tuple.Create(f, f.GetValue(null))).ToList();
         }
+        foreach (System.Tuple<FieldInfo, object> entry in initialStatics) entry.Item1.SetValue(null, entry.Item2);
     }
 }
