@@ -115,10 +115,8 @@ namespace UnityEngine
             return true;
         }
 
-        static bool Overlap(Collider a, Collider b)
+        static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
         {
-            a.Bounds(out Vector3 amin, out Vector3 amax);
-            b.Bounds(out Vector3 bmin, out Vector3 bmax);
             for (int i = 0; i < 3; i++)
             {
                 if (amax[i] - bmin[i] <= touch || bmax[i] - amin[i] <= touch) return false;
@@ -137,6 +135,8 @@ namespace UnityEngine
         internal static void StepTriggers()
         {
             List<Collider> live = Engine.LiveColliders().ToList();
+            Vector3[] min = new Vector3[live.Count], max = new Vector3[live.Count];
+            for (int i = 0; i < live.Count; i++) live[i].Bounds(out min[i], out max[i]);
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
             {
@@ -144,7 +144,7 @@ namespace UnityEngine
                 {
                     Collider a = live[i], b = live[j];
                     if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject) continue;
-                    if (Overlap(a, b)) now.Add(a.order < b.order ? (a, b) : (b, a));
+                    if (Overlap(min[i], max[i], min[j], max[j])) now.Add(a.order < b.order ? (a, b) : (b, a));
                 }
             }
             foreach ((Collider a, Collider b) in touching.ToList())

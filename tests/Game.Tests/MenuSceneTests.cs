@@ -173,6 +173,23 @@ public class MenuSceneTests
     }
 
     [Fact]
+    public void WithTheHudSettingOnF5HidesTheHudInLevelsUntilTheSettingIsTurnedOff()
+    {
+        string[] toLevel = { "click PLAY", "wait 1", "click AreaEasy", "wait 0.5", "click Level1", "wait 3" };
+        TestGame.Start(editor: true);
+        TestGame.Do("click HUD", "click OK");
+        TestGame.Do(toLevel);
+        Assert.Contains("[text] Score: 0", TestGame.Screen());
+        TestGame.Do("key F5");
+        Assert.DoesNotContain("Score:", TestGame.Screen());
+        TestGame.Do("click EXIT", "click YES", "wait 2", "click Level1", "wait 3");
+        Assert.DoesNotContain("Score:", TestGame.Screen());
+        TestGame.Do("click EXIT", "click YES", "wait 2", "click BACK", "wait 1", "click HUD");
+        TestGame.Do(toLevel);
+        Assert.Contains("[text] Score: 0", TestGame.Screen());
+    }
+
+    [Fact]
     public void SaveDeletionNeedsTwoYesAnswersAndReloadsTheMenu()
     {
         TestGame.Start(editor: true);
