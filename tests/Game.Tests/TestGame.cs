@@ -23,13 +23,7 @@ public static class TestGame
         DataPath = Path.Combine(root, "Assets");
         SavePath = save ?? Path.Combine(root, "save");
         CopyTree(Path.Combine(RepoRoot(), "src", "Resources"), Path.Combine(DataPath, "Resources"));
-        Host.Reset();
-        Host.Configure(editor, DataPath, SavePath);
-        com.example.accessgallery.MainActivity.PicturePath = picture;
-        Host.RegisterScene(0, "_main", MenuScene.Build);
-        Host.RegisterScene(1, "_game", GameScene.Build);
-        Host.Start(0);
-        Host.Frame();
+        Program.Start(editor, DataPath, SavePath, picture);
     }
 
     // Runs the example's commands, one a line; returns what the console printed meanwhile.
