@@ -150,16 +150,7 @@ public static class GameScene
         Kit.Button("RETRY", finish.transform, actions.ReloadLevel);
         Kit.Button("MENU", finish.transform, actions.ReturnToMain);
 
-        // Outside "Canvas (Main)": the loading screen, the blockade and the message box.
-        Transform loading = Kit.Obj("Canvas (Loading)").transform;
-        loading.gameObject.AddComponent<Canvas>();
-        Kit.Add<LoadingManager>(loading.gameObject, new
-        {
-            fadeType = "FadeOut",
-            listImages = new[] { Kit.Image("LoadingImage", loading, Kit.Sprite("Loading"), false) },
-            listText = new[] { Kit.Text("LoadingText", loading, "LOADING", false) },
-        });
-        MenuScene.AddMessagebox(Kit.Image("UIBlockade", null).gameObject);
+        MenuScene.AddOverlays();
     }
 
     // One entry of LevelCreation's tile list; the prefab is kept out of the scene.

@@ -119,16 +119,7 @@ public static class MenuScene
         Achievements(canvas, achievementsButton, newIndicator, gold);
         HighScores(canvas, highScoresButton);
 
-        // Outside "Canvas (Main)": the loading screen, the blockade and the message box.
-        Transform loading = Kit.Obj("Canvas (Loading)").transform;
-        loading.gameObject.AddComponent<Canvas>();
-        Kit.Add<LoadingManager>(loading.gameObject, new
-        {
-            fadeType = "FadeOut",
-            listImages = new[] { Kit.Image("LoadingImage", loading, Kit.Sprite("Loading"), false) },
-            listText = new[] { Kit.Text("LoadingText", loading, "LOADING", false) },
-        });
-        AddMessagebox(Kit.Image("UIBlockade", null).gameObject);
+        AddOverlays();
     }
 
     static void AddArea(Transform parent, string name, int id, string areaName, int starsNeeded, GameObject levelsView, CanvasMainManager cmm, Sprite gray, Sprite bronze, Sprite silver, Sprite gold)
@@ -240,10 +231,19 @@ public static class MenuScene
         Kit.Add<SoundManager>(go, new { audioPrefab = audioPrefab, listAudio = clips });
     }
 
-    // The message box with OK, YES and NO, and the blockade image it shows behind itself.
-    public static void AddMessagebox(GameObject blockade)
+    // Outside "Canvas (Main)": the loading screen (fading out on arrival), the blockade image and
+    // the message box with OK, YES and NO.
+    public static void AddOverlays()
     {
-        blockade.GetComponent<Image>().enabled = false;
+        Transform loading = Kit.Obj("Canvas (Loading)").transform;
+        loading.gameObject.AddComponent<Canvas>();
+        Kit.Add<LoadingManager>(loading.gameObject, new
+        {
+            fadeType = "FadeOut",
+            listImages = new[] { Kit.Image("LoadingImage", loading, Kit.Sprite("Loading"), false) },
+            listText = new[] { Kit.Text("LoadingText", loading, "LOADING", false) },
+        });
+        Kit.Image("UIBlockade", null).enabled = false;
         Transform canvas = Kit.Obj("Canvas (Messagebox)").transform;
         canvas.gameObject.AddComponent<Canvas>();
         GameObject panel = Kit.Obj("MessageboxPanel", canvas);
