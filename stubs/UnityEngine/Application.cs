@@ -31,7 +31,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("[warning] " + message); }
         public static void LogError(object message) { Console.WriteLine("[error] " + message); }
     }
 
@@ -44,8 +43,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, LeftArrow, RightArrow, UpArrow, DownArrow, Escape, Return,
-        F1, F2, F3, F4, F5, Keypad0, KeypadPlus, KeypadMinus
+        Space, LeftArrow, RightArrow, F2, F5, Keypad0, KeypadPlus, KeypadMinus
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

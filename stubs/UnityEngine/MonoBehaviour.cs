@@ -18,11 +18,6 @@ namespace UnityEngine
         {
             Engine.StopCoroutines(this);
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public sealed class Coroutine

@@ -48,11 +48,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
         public static bool Raycast(Ray ray, float maxDistance, int layerMask)
         {
             RaycastHit hit;
@@ -83,12 +78,6 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
         {
             return Raycast(new Ray(start, end - start), out hitInfo, (end - start).magnitude, DefaultRaycastLayers);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit);
         }
 
         // Slab test; a box that holds the ray's start is not hit.
