@@ -372,5 +372,7 @@ public class LevelSceneTests
         Assert.True(GameOver.IsGameOver);
         Assert.Contains("StageText: STAGE 1", TestGame.Screen());
         Assert.DoesNotContain("[sound] Death", TestGame.Do("key Space", "wait 0.5"));
+        // Each death counts in the statistics that the Deaths achievement reads.
+        Assert.Equal(3, SaveGame.saveGame.GetTotalDeaths());
     }
 }
