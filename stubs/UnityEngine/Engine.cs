@@ -362,14 +362,13 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                bool active = go.activeInHierarchy && !go.isPrefab;
                 List<GameObject> tree = new List<GameObject>();
                 Collect(go, tree);
                 foreach (GameObject d in tree)
                 {
                     foreach (MonoBehaviour mb in d.components.OfType<MonoBehaviour>().ToList())
                     {
-                        if (active && d.activeInHierarchy) Deactivate(mb, true);
+                        if (!d.isPrefab && d.activeInHierarchy) Deactivate(mb, true);
                         else StopCoroutines(mb);
                     }
                 }
