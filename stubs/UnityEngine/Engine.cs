@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
-        internal static readonly HashSet<KeyCode> hostHeld = new HashSet<KeyCode>();
 
         static int orderCounter;
         static int frame;
@@ -36,7 +35,6 @@ namespace UnityEngine
             coroutines.Clear();
             destroys.Clear();
             scenes.Clear();
-            hostHeld.Clear();
             Input.down.Clear();
             Input.held.Clear();
             Input.touches.Clear();
@@ -346,7 +344,6 @@ namespace UnityEngine
             if (pendingLoad >= 0) LoadScene(pendingLoad, false);
             Input.down.Clear();
             Input.held.Clear();
-            Input.held.UnionWith(hostHeld);
             Input.touches.Clear();
         }
 
