@@ -122,9 +122,9 @@ public class Achievement : MonoBehaviour
 
 		prepUnlockAnimation = false;
 		doUnlockAnimation = false;
-		// Rebuilds the saved string with the character at this ID set to "1"; an ID past the
-		// string's length is left unwritten.
-		string at = SaveGame.saveGame.GetAchievementString();
+		// Rebuilds the saved string with the character at this ID set to "1"; a string too short
+		// for this ID is first padded with "0"s.
+		string at = SaveGame.saveGame.GetAchievementString().PadRight(ID + 1, '0');
 		string atNew = string.Empty;
 		for (int i = 0; i < at.Length; i++) 
 		{
@@ -145,9 +145,8 @@ public class Achievement : MonoBehaviour
 	{
 		if( statReq.HasPassedRequirement )
 		{
-			string ach = SaveGame.saveGame.GetAchievementString();
-			// Expects a saved string with a character at this ID; an empty or shorter string
-			// throws here.
+			// An empty or shorter saved string counts as "0"s for the missing IDs.
+			string ach = SaveGame.saveGame.GetAchievementString().PadRight(ID + 1, '0');
 			if( ach[ID] == '0' )
 			{
 				return true;

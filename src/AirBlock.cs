@@ -32,9 +32,10 @@ public class AirBlock : MonoBehaviour
 	void SetTargetPosition()
 	{
 		Ray ray = new Ray(transform.position, Vector3.down);
-		// Casts up to 32 units down and takes the first hit on a block as the landing spot, one
-		// unit above it; RaycastAll does not sort hits by distance.
+		// Casts up to 32 units down and takes the nearest hit on a block as the landing spot, one
+		// unit above it; RaycastAll does not sort hits by distance, so they are sorted here.
 		RaycastHit[] hit = Physics.RaycastAll(ray, 32);
+		System.Array.Sort(hit, (a, b) => a.distance.CompareTo(b.distance));
 
 		foreach (RaycastHit rayHit in hit ) 
 		{

@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.IO;
+using System.Linq;
+using System.Globalization;
 
 /// <summary>
 /// Class used to create .txt color palettes entirely in the Unity Editor.
@@ -95,7 +97,9 @@ public class ColorPaletteCreator : MonoBehaviour
         if (!txt)
         {
             Debug.LogError("Palette " + _PathPalette(p_index) + " was not found. Falling back to base colors...");
-            // Falls back to palette 99; if that one is missing too, this recursion never ends.
+            // Falls back to palette 99; if that one is missing too, every colour is white.
+            if (p_index == 99)
+                return Enumerable.Repeat(Color.white, 16).ToArray();
             return TextToArray(99);
         }
 
@@ -139,10 +143,10 @@ public class ColorPaletteCreator : MonoBehaviour
             float zF = 0;
 
             // A failed parse leaves 0, so a bad value becomes a black channel rather than an
-            // error.
-            float.TryParse(x, out xF);
-            float.TryParse(y, out yF);
-            float.TryParse(z, out zF);
+            // error. Numbers are in the invariant format, whatever the machine's culture.
+            float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out xF);
+            float.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out yF);
+            float.TryParse(z, NumberStyles.Float, CultureInfo.InvariantCulture, out zF);
 
             // Alpha is not stored in the file and always loads as 1.
             colorArray[i] = new Color(xF, yF, zF, 1);
@@ -182,9 +186,8 @@ public class ColorPaletteCreator : MonoBehaviour
                         tempFloat = colorPalette[i].b;
                         break;
                 }
-                // Uses the current culture's number format, which TryParse on load reads with the
-                // same culture.
-                text += tempFloat.ToString();
+                // Uses the invariant number format, which TryParse on load reads the same way.
+                text += tempFloat.ToString(CultureInfo.InvariantCulture);
                 text += ")";
             }
             text += "]";

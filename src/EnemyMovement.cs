@@ -184,6 +184,10 @@ public class EnemyMovement : MonoBehaviour
             }
         }
 
+        // Keeps all movement inside x from -10 to 10; a waypoint outside that range counts as
+        // reached at the edge.
+        target.x = Mathf.Clamp(target.x, -10f, 10f);
+
         if (enemyType == EnemyType.Horizontal ||
             enemyType == EnemyType.Vertical)
         {
@@ -209,10 +213,6 @@ public class EnemyMovement : MonoBehaviour
 
         if (isMoving)
         {
-            // Keeps all movement inside x from -10 to 10; a waypoint outside that range is never
-            // reached and the patrol halts there.
-            target.x = Mathf.Clamp(target.x, -10f, 10f);
-
             // Uses deltaTime inside FixedUpdate, which Unity returns as the fixed step.
             trMovement.position = Vector3.MoveTowards(trMovement.position, target, Time.deltaTime * speed);
             // Spin direction follows the movement direction along x.

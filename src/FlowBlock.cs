@@ -31,8 +31,6 @@ public class FlowBlock : SwitchTarget {
             this.targetRotation = FlowBlock.DirectionToRotation(Vector3.right);
         }
         else if(dir == Vector3.up) {
-            // DirectionToRotation maps up and down to Vector3.zero, so vertical blocks get a zero
-            // target rotation.
             this.targetRotation = FlowBlock.DirectionToRotation(Vector3.down);
         }
         else if(dir == Vector3.down) {
@@ -111,6 +109,10 @@ public class FlowBlock : SwitchTarget {
 
         if(p_direction == Vector3.left) {
             return new Vector3(0.0f, 0.0f, 90.0f);
+        }
+
+        if(p_direction == Vector3.down) {
+            return new Vector3(0.0f, 0.0f, 180.0f);
         }
 
         return Vector3.zero;

@@ -111,7 +111,7 @@ public class GameOver : MonoBehaviour {
 		        else {
 		            // Two phases: first each block rises 1 to 2 units, then it drops to a y
 		            // between -16 and -12, and it is hidden once it arrives there.
-		            if(target.y > -15.0f) {
+		            if(target.y > -12.0f) {
 		                targetys[i] = Random.Range(-16.0f, -12.0f);
 		                done = false;
 		            }

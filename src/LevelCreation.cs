@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Builds the scene from a bracketed text description, colors it from a palette, and can write the
@@ -336,19 +337,21 @@ public class LevelCreation : MonoBehaviour
             return;
         }
         Transform[] childrenOfLevel = level.GetComponentsInChildren<Transform>();
+        Switch[] switchesOfLevel = level.GetComponentsInChildren<Switch>();
         // IDs restart at 0 on each save, so switch IDs depend on hierarchy order.
         currentID = 0; objectCount = 0; compareCount = 0; resultToWrite = string.Empty;
         // Loop through every active object.
         foreach (Transform active in childrenOfLevel)
         {
-            if (!active.gameObject.activeSelf)
+            // A switch's target is left to its switch, even when it comes first.
+            if (!active.gameObject.activeSelf || Array.Exists(switchesOfLevel, sw => sw.GetSwitchTargetObject() == active.gameObject))
             {
                 continue;
             }
             objectCount++;
 
             // The saved order follows GetComponentsInChildren, with each switch's target written
-            // right after its switch.
+            // right before its switch.
             AddTileString(active.gameObject, false);
         }
         // Enable all the objects in the level again.
@@ -441,14 +444,14 @@ public class LevelCreation : MonoBehaviour
                 }
                 // Write the colorID.
                 tileData += AddToTileString(GetColorId(g));
-                // Write the position.
-                tileData += AddToTileString(g.transform.position.x.ToString());
-                tileData += AddToTileString(g.transform.position.y.ToString());
-                tileData += AddToTileString(g.transform.position.z.ToString());
+                // Write the position, in the invariant number format that the loader reads.
+                tileData += AddToTileString(g.transform.position.x.ToString(CultureInfo.InvariantCulture));
+                tileData += AddToTileString(g.transform.position.y.ToString(CultureInfo.InvariantCulture));
+                tileData += AddToTileString(g.transform.position.z.ToString(CultureInfo.InvariantCulture));
                 // Write the rotation.
-                tileData += AddToTileString(g.transform.rotation.eulerAngles.x.ToString());
-                tileData += AddToTileString(g.transform.rotation.eulerAngles.y.ToString());
-                tileData += AddToTileString(g.transform.rotation.eulerAngles.z.ToString());
+                tileData += AddToTileString(g.transform.rotation.eulerAngles.x.ToString(CultureInfo.InvariantCulture));
+                tileData += AddToTileString(g.transform.rotation.eulerAngles.y.ToString(CultureInfo.InvariantCulture));
+                tileData += AddToTileString(g.transform.rotation.eulerAngles.z.ToString(CultureInfo.InvariantCulture));
 
                 // End of string.
                 tileData += "]";
@@ -545,9 +548,12 @@ public class LevelCreation : MonoBehaviour
         // Loop through each bracket enclosed string.
         while (currentPos < resultToWrite.Length)
         {
-            // Text with no "[" after currentPos, such as a trailing newline, gives -1 here and
-            // makes Substring throw.
+            // Text with no "[" after currentPos, such as a trailing newline, ends the level.
             int beg = resultToWrite.IndexOf("[", currentPos);
+            if (beg < 0)
+            {
+                break;
+            }
             int end = resultToWrite.IndexOf("]", beg) + 1;
 
             string tileData = resultToWrite.Substring(beg, end - beg);
@@ -634,27 +640,27 @@ public class LevelCreation : MonoBehaviour
                     break;
                 // The position-x (float).
                 case 3:
-                    float.TryParse(dataString, out posX);
+                    float.TryParse(dataString, NumberStyles.Float, CultureInfo.InvariantCulture, out posX);
                     break;
                 // The position-y (float).
                 case 4:
-                    float.TryParse(dataString, out posY);
+                    float.TryParse(dataString, NumberStyles.Float, CultureInfo.InvariantCulture, out posY);
                     break;
                 // The position-z (float).
                 case 5:
-                    float.TryParse(dataString, out posZ);
+                    float.TryParse(dataString, NumberStyles.Float, CultureInfo.InvariantCulture, out posZ);
                     break;
                 // The rotation-x (float).
                 case 6:
-                    float.TryParse(dataString, out rotX);
+                    float.TryParse(dataString, NumberStyles.Float, CultureInfo.InvariantCulture, out rotX);
                     break;
                 // The rotation-y (float).
                 case 7:
-                    float.TryParse(dataString, out rotY);
+                    float.TryParse(dataString, NumberStyles.Float, CultureInfo.InvariantCulture, out rotY);
                     break;
                 // The rotation-z (float).
                 case 8:
-                    float.TryParse(dataString, out rotZ);
+                    float.TryParse(dataString, NumberStyles.Float, CultureInfo.InvariantCulture, out rotZ);
                     break;
                 default:
                     break;

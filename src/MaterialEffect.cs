@@ -23,16 +23,22 @@ public class MaterialEffect : MonoBehaviour {
     protected Vector2 offset;
     protected Vector2 tilingCurrent;
     protected float lastSet;
+    protected float lastSetTiling;
     #endregion properties
 
     #region unity
     private void OnDisable () {
-        // Material assets keep runtime changes, so the offset is reset here.
+        // Material assets keep runtime changes, so the offset, and the tiling where it changes,
+        // are reset here.
         material.mainTextureOffset = Vector2.zero;
+        if (materialEffectType != MaterialEffectType.Offset) {
+            material.mainTextureScale = Vector2.one;
+        }
     }
 
     private void Start () {
         offset = material.mainTextureOffset;
+        tilingCurrent = material.mainTextureScale;
 	}
 	
 	private void Update () {
@@ -40,8 +46,7 @@ public class MaterialEffect : MonoBehaviour {
             UpdateMaterialOffset();
         }
 
-        // With Both, offset and tiling share lastSet, so once the offset fires and resets the
-        // timer, tiling can never pass its check.
+        // Offset and tiling each keep their own timer, so with Both they step together.
         if (materialEffectType == MaterialEffectType.Tiling || materialEffectType == MaterialEffectType.Both) {
             UpdateMaterialTiling();
         }
@@ -69,7 +74,7 @@ public class MaterialEffect : MonoBehaviour {
 
     private void UpdateMaterialTiling () {
         // update time based material transform
-        if (Time.time > lastSet + speed) {
+        if (Time.time > lastSetTiling + speed) {
 
             if (offsetX) {
                 tilingCurrent.x = tilingCurrent.x == 0.5f ? 1f : 0.5f;
@@ -77,12 +82,11 @@ public class MaterialEffect : MonoBehaviour {
 
             if (offsetY) {
                 tilingCurrent.y += tiling.y;
-                tilingCurrent.y = 1;
             }
 
             material.mainTextureScale = tilingCurrent;
 
-            lastSet = Time.time;
+            lastSetTiling = Time.time;
         }
     }
     #endregion utils

@@ -61,7 +61,11 @@ public class Messagebox : MonoBehaviour {
 
     IEnumerator DoShowAllCachedMessageBoxes() {
         int index = 0;
-        foreach (MessageBoxContent msgBox in listMessageboxes) {
+        // A cancel left from an earlier run, such as one answered on its last entry, is dropped.
+        _Cancel = false;
+        // By index, so entries added while the queue runs are shown in this run too.
+        while (index < listMessageboxes.Count) {
+            MessageBoxContent msgBox = listMessageboxes[index];
             // Cancel is only checked before the next entry is shown, after the previous one has
             // been answered. The flag is reset so it does not cancel a later run.
             if (_Cancel) {
@@ -83,8 +87,7 @@ public class Messagebox : MonoBehaviour {
             }
             index++;
         }
-        // Adding entries while this coroutine iterates the list makes the foreach throw, so
-        // clearing happens only after the loop ends.
+        // Clearing happens only after the loop ends.
         listMessageboxes.Clear();
     }
 

@@ -46,10 +46,14 @@ public class PictureFinderMobile : MonoBehaviour {
 
     private IEnumerator SetLevel () {
 
-        // Waits a few frames after opening the gallery before reading the result.
+        // Waits a few frames after opening the gallery, then until the picture has been picked,
+        // before reading the result.
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
+        while (OSHookBridge.IsWorking()) {
+            yield return null;
+        }
 
         // Cleared first so a failed load never leaves a stale success flag.
         _PICTUREWASLOADED = false;

@@ -209,7 +209,7 @@ public class Player : MonoBehaviour {
         isPoweredUp = true;
         powerUpStart = Time.time;
 
-        PlaySound(clipCollection, false, clipCollection.length);
+        PlaySound(clipPowerupCollect, false, clipPowerupCollect.length);
         // A power-up picked up while another is active replaces the running loop instead of
         // stacking a second one; the timer restarts from now.
         if (asPowerUp != null) {

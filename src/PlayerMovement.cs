@@ -353,7 +353,9 @@ public class PlayerMovement : MonoBehaviour {
                     }
                 }
                 if (!die) {
+                    // The death places the player itself, so it is not sent on down.
                     DoDeath();
+                    return true;
                 }
             }
 

@@ -27,8 +27,11 @@ public class ProgressBar : MonoBehaviour {
 
 	// Use this for initialization
 	private void Start () {
-	    image = GetComponent<Image>();
-        newValue = image.fillAmount;
+        // A value set before Start has already fetched the image and is kept.
+        if (!image) {
+            image = GetComponent<Image>();
+            newValue = image.fillAmount;
+        }
 	    if (setOnEnable) {
 	        image.fillAmount = 0.0f;
 	    }
@@ -63,7 +66,12 @@ public class ProgressBar : MonoBehaviour {
             return;
         }
 
+        if (!image) {
+            image = GetComponent<Image>();
+        }
         if (!setAnimated) {
+            // Kept too, so that Start sets it again instead of the authored value.
+            newValue = progress;
             image.fillAmount = progress;
             SetImageColor(image.fillAmount);
             SetProgressIndicator(image.fillAmount);

@@ -128,6 +128,7 @@ public class ScoreMultiplier : MonoBehaviour {
 	protected void DoResetMulti () {
 
 		progressMulti.fillAmount = 0;
+		progressCurrent = 0;
 		currentMulti = 1;
 		
 		SetUI ();

@@ -13,14 +13,30 @@ namespace com.example.accessgallery
         /// </summary>
         public static string PicturePath;
 
+        /// <summary>
+        /// The user takes this long, in the host's time, to pick in the gallery.
+        /// </summary>
+        private const float PickSeconds = 1f;
+
         private static string pickedPath;
         private static ImageResult picked;
+        // When the picking under way ends; -1 while the gallery is closed.
+        private static float pickEnds = -1f;
 
         /// <summary>
-        /// "Opens the gallery": picks the named picture, or nothing when none is named.
+        /// "Opens the gallery": the user picks the named picture, or nothing when none is named;
+        /// until then the last pick stays.
         /// </summary>
         public static void Call(UnityEngine.AndroidJavaObject p_activity)
         {
+            pickEnds = UnityEngine.Time.time + PickSeconds;
+        }
+
+        private static void EndPicking()
+        {
+            if (pickEnds < 0f || UnityEngine.Time.time < pickEnds)
+                return;
+            pickEnds = -1f;
             pickedPath = PicturePath;
             picked = PicturePath == null ? null : ImageResult.FromMemory(File.ReadAllBytes(PicturePath), ColorComponents.RedGreenBlueAlpha);
         }
@@ -30,9 +46,13 @@ namespace com.example.accessgallery
             return Picked() == null ? null : pickedPath;
         }
 
+        /// <summary>
+        /// True while the gallery is open and the user has not picked yet.
+        /// </summary>
         public static bool GetIsWorking()
         {
-            return picked != null;
+            EndPicking();
+            return pickEnds >= 0f;
         }
 
         public static int GetBitmapWidth()
@@ -86,6 +106,7 @@ namespace com.example.accessgallery
 
         private static ImageResult Picked()
         {
+            EndPicking();
             if (picked == null)
                 throw new InvalidOperationException("no picture was picked");
             return picked;

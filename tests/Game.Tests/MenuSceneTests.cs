@@ -216,14 +216,14 @@ public class MenuSceneTests
         TestGame.Start();
         Application.CaptureScreenshot(file, 1);
         Restart(picture: file);
-        TestGame.Do("click PICTURE", "wait 1", "click CHOOSE PICTURE", "wait 0.2");
+        TestGame.Do("click PICTURE", "wait 1", "click CHOOSE PICTURE", "wait 1.5");
         Image picture = Find<Image>("CustomPicture");
         Assert.Equal(128, picture.sprite.texture.width);
         Assert.Equal(76, picture.sprite.texture.height);
         Assert.Equal(128f * 128f / 76f, picture.rectTransform.sizeDelta.x, 2);
 
         Restart();
-        TestGame.Do("click PICTURE", "wait 1", "click CHOOSE PICTURE", "wait 0.2");
+        TestGame.Do("click PICTURE", "wait 1", "click CHOOSE PICTURE", "wait 1.5");
         Assert.Contains("UNABLE TO LOAD THE PICTURE!", TestGame.Screen());
 
         Restart(editor: true);
