@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -74,11 +75,11 @@ public static class Program
                 Host.Frame();
                 break;
             case "touch":
-                Host.Touch(new Vector2(float.Parse(words[1]), float.Parse(words[2])), TouchPhase.Moved);
+                Host.Touch(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)), TouchPhase.Moved);
                 Host.Frame();
                 break;
             case "wait":
-                Host.Run(float.Parse(rest));
+                Host.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "call":
                 Call(rest.Substring(0, rest.LastIndexOf(' ')), words[words.Length - 1]);

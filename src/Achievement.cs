@@ -122,9 +122,9 @@ public class Achievement : MonoBehaviour
 
 		prepUnlockAnimation = false;
 		doUnlockAnimation = false;
-		// Rebuilds the saved string with the character at this ID set to "1"; a string too short
-		// for this ID is first padded with "0"s.
-		string at = SaveGame.saveGame.GetAchievementString().PadRight(ID + 1, '0');
+		// Rebuilds the saved string with the character at this ID set to "1"; an empty or shorter
+		// string is first padded to the ten "0"s that SaveGame seeds.
+		string at = SaveGame.saveGame.GetAchievementString().PadRight(10, '0');
 		string atNew = string.Empty;
 		for (int i = 0; i < at.Length; i++) 
 		{
@@ -145,8 +145,8 @@ public class Achievement : MonoBehaviour
 	{
 		if( statReq.HasPassedRequirement )
 		{
-			// An empty or shorter saved string counts as "0"s for the missing IDs.
-			string ach = SaveGame.saveGame.GetAchievementString().PadRight(ID + 1, '0');
+			// An empty or shorter saved string counts as the ten "0"s that SaveGame seeds.
+			string ach = SaveGame.saveGame.GetAchievementString().PadRight(10, '0');
 			if( ach[ID] == '0' )
 			{
 				return true;

@@ -12,10 +12,12 @@ using Xunit;
 /// </summary>
 public class LevelSceneTests
 {
-    // Starts a run and opens the menu's level slot (1 to 4); the editor's F2 opens every level.
-    static string Play(int slot, bool editor = true)
+    // Starts a run and opens the menu's level slot (1 to 4), its level text changed by edit; the
+    // editor's F2 opens every level.
+    static string Play(int slot, bool editor = true, System.Func<string, string> edit = null)
     {
         TestGame.Start(editor);
+        if (edit != null) File.WriteAllText(LevelFile(slot - 1), edit(File.ReadAllText(LevelFile(slot - 1))));
         if (slot > 1) TestGame.Do("key F2", "click PLAY", "wait 1", "click OK");
         else TestGame.Do("click PLAY", "wait 1");
         return TestGame.Do("click AreaEasy", "wait 1", "click Level" + slot, "wait 3.5");
@@ -132,6 +134,13 @@ public class LevelSceneTests
         Assert.Contains("StageText: STAGE 2", screen);
         Assert.DoesNotContain("Life1", screen);
         Assert.Contains(At(999, 999, 999), screen);
+
+        // The air block lands on the nearest block below it, however its column is listed.
+        Play(2, edit: text => "[(B)(-1)(1)(-6)(-3)(0)(0)(0)(0)]" + text);
+        TestGame.Do("key RightArrow", "wait 3");
+        Steps("key RightArrow", 2);
+        TestGame.Do("wait 0.5");
+        Assert.Equal(new Vector3(-6, 1, 0), GameObject.Find("AirBlock").transform.position);
     }
 
     [Fact]
@@ -145,6 +154,12 @@ public class LevelSceneTests
         TestGame.Do("key RightArrow", "wait 3");
         TestGame.Do(Enumerable.Repeat("key RightArrow", 40).ToArray());
         Assert.Contains("[sound] GameOver", TestGame.Do("wait 8"));
+
+        // A patrol whose waypoint lies past the grid's edge turns back there.
+        Play(2, edit: text => text + "[(E)(-1)(-1)(9)(6)(0)(0)(0)(0)]");
+        Transform edge = Object.FindObjectsOfType<EnemyMovement>().Single(e => e.transform.position.y == 6).transform;
+        TestGame.Do("wait 6");
+        Assert.True(edge.position.x < 10);
     }
 
     [Fact]
@@ -204,6 +219,11 @@ public class LevelSceneTests
         string log = Steps("key RightArrow", 9);
         Assert.Contains("[sound] BoostPlayer", log);
         Assert.Contains("[sound] Death", log);
+
+        // A switched flow block pointing up turns to point down.
+        Play(4, edit: text => text.Replace("(F)(2)(-1)(0)(1)(0)(0)(0)(90)", "(F)(2)(-1)(0)(1)(0)(0)(0)(0)"));
+        Steps("key RightArrow", 6);
+        Assert.Equal(new Vector3(0, 0, 180), GameObject.Find("FlowBlock").transform.eulerAngles);
     }
 
     [Fact]
@@ -287,6 +307,28 @@ public class LevelSceneTests
         Assert.Contains("Saved level to", TestGame.Do("call Palette ArrayToText"));
         Assert.Contains("Loaded Palette LevelPalettes/palette_1.", TestGame.Do("call Palette TextToArray"));
         Assert.Equal(Palette(99), Palette(1));
+
+        // A target listed before its switch is still written with the switch's id.
+        string gate = "[(G)(0)(5)(-6)(1)(0)(0)(0)(0)]", lever = "[(W)(0)(-1)(-7)(1)(0)(0)(0)(0)]";
+        Play(3, edit: text => text.Replace(lever + gate, gate + lever));
+        TestGame.Do("call LevelCreation LevelToText");
+        Assert.Contains(gate + lever, File.ReadAllText(LevelFile(2)));
+
+        // Where numbers take a decimal comma, the files are still read and written with points.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Play(1, edit: text => text.Replace("(U)(-1)(-1)(-3)", "(U)(-1)(-1)(-3.0)"));
+            Assert.Equal(-3f, GameObject.Find("PowerUp").transform.position.x);
+            Assert.Equal(new Color(0.6f, 0.6f, 0.65f, 1), Palette(99)[0]);
+            TestGame.Do("wait 0.3", "call LevelCreation LevelToText", "call Palette TextToArray", "call Palette ArrayToText");
+            Assert.DoesNotContain(",", File.ReadAllText(LevelFile(0)) + File.ReadAllText(Path.Combine(TestGame.DataPath, "Resources", "LevelPalettes", "palette_1.txt")));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -319,7 +361,8 @@ public class LevelSceneTests
     [Fact]
     public void EachBracketBecomesATileAndSwitchesPairWithTheTargetOfTheirId()
     {
-        Play(3);
+        // A line break after the last bracket ends the text.
+        Play(3, edit: text => text + "\n");
         Switch[] switches = GameObject.Find("Switch_Parent").GetComponentsInChildren<Switch>();
         Assert.Equal(new[] { "Gate", "ClearBlocks", "Fireworks" }, switches.Select(s => s.SwitchTarget.name));
         Assert.Equal(new Vector3(-6, 1, 0), switches[0].SwitchTarget.transform.position);
@@ -339,12 +382,16 @@ public class LevelSceneTests
         Steps("key RightArrow", 1);
         Assert.Contains(At(-9, 0.75f), TestGame.Screen());
 
-        // Level 2: a step into the platform's pit while the platform is away.
+        // Level 2: a step into the platform's pit while the platform is away, on the last life;
+        // the player stays parked for the game over.
         Play(3);
+        TestGame.Do("key Space", "wait 2", "key Space", "wait 2");
         Steps("key RightArrow", 7);
-        TestGame.Do("wait 4");
+        TestGame.Do("wait 0.5");
         Assert.Contains("[sound] Death", Steps("key RightArrow", 1) + TestGame.Do("wait 1"));
-        Assert.DoesNotContain("Life3", TestGame.Screen());
+        Assert.DoesNotContain("Life1", TestGame.Screen());
+        TestGame.Do("wait 3");
+        Assert.Contains(At(999, 999, 999), TestGame.Screen());
     }
 
     [Fact]

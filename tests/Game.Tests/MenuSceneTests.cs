@@ -134,6 +134,12 @@ public class MenuSceneTests
         Assert.Equal("1110000000", SaveGame.saveGame.GetAchievementString());
         Assert.Contains("Current: 0", TestGame.Screen());
         Assert.Contains("MessageText: LOSE A LIFE.\\nYOU HAVE: 0", Screen("click Achievement3"));
+
+        // An empty saved string counts as ten zeros: the unlocks play again and are recorded.
+        PlayerPrefs.SetString("Achievements", "");
+        Restart();
+        TestGame.Do("click ACHIEVEMENTS", "wait 3");
+        Assert.Equal("1100000000", SaveGame.saveGame.GetAchievementString());
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +59,10 @@ public class RuleTests
         System.Console.SetOut(old);
         Assert.Contains("[error] Palette LevelPalettes/palette_8 was not found", log.ToString());
         Assert.Equal(ColorPaletteCreator.LoadColors(99), fallback);
+
+        // Without palette 99 too, every colour is white.
+        File.Delete(Path.Combine(TestGame.DataPath, "Resources", "LevelPalettes", "palette_99.txt"));
+        Assert.Equal(Enumerable.Repeat(Color.white, 16), ColorPaletteCreator.LoadColors(8));
     }
 
     [Fact]
