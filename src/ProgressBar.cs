@@ -69,14 +69,12 @@ public class ProgressBar : MonoBehaviour {
         if (!image) {
             image = GetComponent<Image>();
         }
+        // Kept in either mode, so that a Start still to come sets it instead of the authored value.
+        newValue = progress;
         if (!setAnimated) {
-            // Kept too, so that Start sets it again instead of the authored value.
-            newValue = progress;
             image.fillAmount = progress;
             SetImageColor(image.fillAmount);
             SetProgressIndicator(image.fillAmount);
-        } else {
-            newValue = progress;
         }
     }
 
